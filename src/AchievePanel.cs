@@ -43,11 +43,13 @@ public class AchievePanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Index matches the achievement index, which holds only after Initialize has run.
+    /// Index matches the achievement index; before Initialize has run there are no rows, and the
+    /// list reads the state from PlayerProfiler when it opens.
     /// </summary>
     public void SetAchieveState(int index, bool state)
     {
-        _achieves[index].SetState(state);
+        if (index < _achieves.Count)
+            _achieves[index].SetState(state);
     }
 
     private void ClearItems()

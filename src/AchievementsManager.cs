@@ -48,7 +48,7 @@ public class AchievementsManager : MonoBehaviour
     private void SetAchieveState(int achieveIndex, bool state)
     {
         PlayerProfiler.SetAchieve(achieveIndex);
-        // Needs the panel to have been built, or the index lookup in the panel's list will fail.
+        // Updates the row when the panel has been built; otherwise the state is read when it opens.
         _achievePanel.SetAchieveState(achieveIndex, state);
     }
 }

@@ -4,7 +4,7 @@ public class ClickSound : MonoBehaviour {
 
 	public AudioSource click;
 
-	void Satrt () {
+	void Start () {
 		click = GetComponent<AudioSource> ();
 	}
 	

@@ -3,7 +3,7 @@ using UnityEngine;
 public class DeathCollider : MonoBehaviour {
 
 
-	void OnColliderEnter(Collider other)
+	void OnTriggerEnter2D(Collider2D other)
 	{
 		Debug.Log ("1");
 		Destroy (other.gameObject);

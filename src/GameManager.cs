@@ -119,6 +119,7 @@ public class GameManager : MonoBehaviour, IShowPromo {
 		dieMenuAnim.SetTrigger ("Retry");
 		pauseBtn.SetActive (true);
 		Instantiate(player, playerSpawnPoint.position, Quaternion.identity);
+		Instantiate(colliderOfAppearance, playerSpawnPoint.position, Quaternion.identity);
 		playerController = PlayerController.Instance;
 		if (OnPlayerInstantiate != null) {
 			OnPlayerInstantiate ();
@@ -140,7 +141,7 @@ public class GameManager : MonoBehaviour, IShowPromo {
 		}
 		stageClearPanel.SetActive (true);
 
-		if (PlayerPrefs.HasKey ("AvailableLevel")) {
+		if (PlayerPrefs.HasKey ("NumberOfLayer")) {
 			availableLevel = PlayerPrefs.GetInt ("NumberOfLayer");
 		}
 		availableLevel++;

@@ -17,7 +17,7 @@ public class ScoreManager : MonoBehaviour
 
     public int amountInLevel;
 
-    public int killCounter = 1;
+    public int killCounter = 0;
 
     public int scorePerSlug = 100;
 
