@@ -19,16 +19,21 @@ public static class PromoServer
         while (true)
         {
             using var client = listener.AcceptTcpClient();
-            var stream = client.GetStream();
-            var reader = new StreamReader(stream);
-            var url = (reader.ReadLine() ?? "").Split(' ').Skip(1).FirstOrDefault() ?? "";
-            while (!string.IsNullOrEmpty(reader.ReadLine())) { }
-            var image = url.EndsWith(".png");
-            var body = image ? File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "promo.png"))
-                : Encoding.UTF8.GetBytes("http://promo.example/promo.png,https://store.example/promo-game");
-            var head = $"HTTP/1.1 200 OK\r\nContent-Type: {(image ? "image/png" : "text/plain")}\r\nContent-Length: {body.Length}\r\nConnection: close\r\n\r\n";
-            stream.Write(Encoding.ASCII.GetBytes(head));
-            stream.Write(body);
+            try { Answer(client.GetStream()); }
+            catch (IOException) { } // the client hung up
         }
+    }
+
+    private static void Answer(NetworkStream stream)
+    {
+        var reader = new StreamReader(stream);
+        var url = (reader.ReadLine() ?? "").Split(' ').Skip(1).FirstOrDefault() ?? "";
+        while (!string.IsNullOrEmpty(reader.ReadLine())) { }
+        var image = url.EndsWith(".png");
+        var body = image ? File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "promo.png"))
+            : Encoding.UTF8.GetBytes("http://promo.example/promo.png,https://store.example/promo-game");
+        var head = $"HTTP/1.1 200 OK\r\nContent-Type: {(image ? "image/png" : "text/plain")}\r\nContent-Length: {body.Length}\r\nConnection: close\r\n\r\n";
+        stream.Write(Encoding.ASCII.GetBytes(head));
+        stream.Write(body);
     }
 }

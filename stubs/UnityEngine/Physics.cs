@@ -182,9 +182,11 @@ namespace UnityEngine
                     Collider2D a = all[i], b = all[j];
                     if (a.gameObject == b.gameObject || !a.enabled || !b.enabled || !a.isTrigger && !b.isTrigger || !Overlap(a.bounds, b.bounds)) continue;
                     now.Add((a, b));
-                    var message = touching.Contains((a, b)) ? "OnTriggerStay2D" : "OnTriggerEnter2D";
-                    Engine.SendMessage(a.gameObject, message, b);
-                    Engine.SendMessage(b.gameObject, message, a);
+                    foreach (var message in touching.Contains((a, b)) ? new[] { "OnTriggerStay2D" } : new[] { "OnTriggerEnter2D", "OnTriggerStay2D" })
+                    {
+                        Engine.SendMessage(a.gameObject, message, b);
+                        Engine.SendMessage(b.gameObject, message, a);
+                    }
                 }
             touching = now;
         }
