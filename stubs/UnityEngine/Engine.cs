@@ -190,7 +190,7 @@ namespace UnityEngine
     {
         public static float timeScale = 1;
         public static float deltaTime { get; internal set; }
-        public static float time { get; internal set; }
+        internal static float time;
     }
 
     public enum KeyCode { Space, Delete, F, O, Y }

@@ -58,7 +58,6 @@ namespace UnityEngine
             Engine.objects.Add(this);
         }
 
-        public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         internal Component Attach(Component c)
@@ -70,7 +69,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-        public Component AddComponent(Type type)
+        internal Component AddComponent(Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
                 if (!components.Any(r.type.IsInstanceOfType)) AddComponent(r.type);

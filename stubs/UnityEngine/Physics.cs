@@ -6,15 +6,14 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force, Impulse }
+    public enum ForceMode2D { Impulse }
 
+    /// <summary>A body of mass 1 under the engine's gravity.</summary>
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float gravityScale = 1, mass = 1;
 
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
-            velocity += force * ((mode == ForceMode2D.Impulse ? 1 : Time.deltaTime) / mass);
+        public void AddForce(Vector2 force, ForceMode2D mode) => velocity += force;
     }
 
     public abstract class Collider2D : Behaviour
@@ -70,7 +69,7 @@ namespace UnityEngine
 
     public class CircleCollider2D : Collider2D
     {
-        public float radius = 0.5f;
+        internal float radius = 0.5f;
         private float worldRadius => radius * Math.Max(Math.Abs(scale.x), Math.Abs(scale.y));
         public override Bounds bounds => new Bounds(center, new Vector2(worldRadius * 2, worldRadius * 2));
         internal override bool Overlaps(Vector2 point, float r) => (point - center).magnitude <= r + worldRadius;
@@ -117,7 +116,7 @@ namespace UnityEngine
 
     public struct RaycastHit2D
     {
-        public Collider2D collider;
+        internal Collider2D collider;
         public float distance;
         public Vector2 normal;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
@@ -158,7 +157,7 @@ namespace UnityEngine
             var bodies = Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody2D>().ToList();
             foreach (var body in bodies)
             {
-                body.velocity += new Vector2(0, -9.81f * body.gravityScale * dt);
+                body.velocity += new Vector2(0, -9.81f * dt);
                 var own = body.gameObject.components.OfType<Collider2D>().FirstOrDefault(c => c.enabled && !c.isTrigger);
                 for (int axis = 0; axis < 2; axis++)
                 {
