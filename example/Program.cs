@@ -77,6 +77,7 @@ public static class Game
         if (g.GetComponent<Scrollbar>() is Scrollbar bar) return ": bar " + bar.size.ToString("0.00");
         if (g.GetComponent<Slider>() is Slider slider) return ": slider " + slider.value.ToString("0.00");
         if (g.GetComponent<Button>() is Button button) return button.interactable ? ": button" : ": button, locked";
+        if (g.GetComponent<DynamicButtonControl>() != null) return ": pad";
         if (g.GetComponent<Image>() is Image image && image.sprite != null)
             return $": image {image.sprite.rect.width}x{image.sprite.rect.height}" + (image.color.a < 1 ? ", faded" : "");
         var t = g.transform;
