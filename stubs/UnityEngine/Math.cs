@@ -118,7 +118,8 @@ namespace UnityEngine
 
     public struct Rect
     {
-        public float x, y, width, height;
+        internal float x, y;
+        public float width, height;
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
     }
 
