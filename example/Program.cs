@@ -304,6 +304,7 @@ public static class Game
         enemy.checkGround = Obj("GroundCheck", slug, 0, -0.5f).transform;
         enemy.wallCheckTform = Obj("WallCheck", slug, -0.7f, 0).transform;
         enemy.enemyLayerMask = 1 << GroundLayer;
+        enemy.enemySpeed = 2;
         enemy.dropItems = drops;
         enemy.blowClip = new AudioClip("blow");
         return Engine.Prefab(slug);

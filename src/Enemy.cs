@@ -53,9 +53,8 @@ public class Enemy : MonoBehaviour {
 
 	void Move()
 	{
-		// Velocity is scaled by deltaTime: enemySpeed 10 at 60 fps gives about 0.17 units per
-		// second along local left.
-		body.velocity = transform.right * -enemySpeed * Time.deltaTime;
+		// Velocity is in units per second: enemySpeed 10 moves 10 units per second along local left.
+		body.velocity = transform.right * -enemySpeed;
 
 		// Turning 180 degrees about Y also reverses transform.right, so the next Move heads the
 		// other way.

@@ -59,10 +59,12 @@ public class PromoManager : MonoBehaviour
 
         yield return www;
 
-        // The server text is expected as "imageUrl,storeUrl"; without a comma IndexOf returns -1
-        // and Remove throws.
+        // The server text is expected as "imageUrl,storeUrl"; without a comma (or a reply) nothing
+        // loads, and the next ShowPromo tries again.
         var listContent = www.text;
+        www.Dispose();
         var indexOfDivider = listContent.IndexOf(",");
+        if (indexOfDivider < 0) yield break;
         _imageUrl = listContent.Remove(indexOfDivider);
         _storeUrl = listContent.Substring(indexOfDivider + 1);
         StartCoroutine(DownloadImage(_imageUrl));

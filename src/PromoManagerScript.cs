@@ -32,8 +32,11 @@ public class PromoManagerScript : MonoBehaviour
         yield return www;
 
         var listContent = www.text;
-        // The expected format is the image URL, a comma, and then the store URL.
+        www.Dispose();
+        // The expected format is the image URL, a comma, and then the store URL; without it the
+        // banner stays hidden.
         var indexOfDivider = listContent.IndexOf(",");
+        if (indexOfDivider < 0) yield break;
         _imageURL = listContent.Remove(indexOfDivider);
         _storeUrl = listContent.Substring(indexOfDivider + 1);
         StartCoroutine(DownloadImage(_imageURL));

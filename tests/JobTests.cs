@@ -117,9 +117,11 @@ public class JobTests
     {
         Level(2);
         var slug = Place("SlugLeft", 19.4f, 0.5f);
+        var walker = Place("Slug", 10, 0.5f);
         var fly = Place("Fly", -5, 3);
         Run("wait 1");
         Assert.True(slug.transform.right.x > 0 && slug.transform.position.x < 19.4f);
+        Assert.Equal(8, walker.transform.position.x, 1);
         Assert.InRange(((Vector2)(fly.transform.position - Pos("Hero"))).magnitude, 3.4f, 3.8f);
         Assert.Equal(-1, fly.transform.localScale.x);
     }
@@ -146,7 +148,9 @@ public class JobTests
         Assert.Equal(0.9f, Bar("Health"), 3);
         Run("wait 1");
         Assert.Equal(0.9f, Bar("Health"), 3);
-        Assert.Contains("sound die", Run("key F", "wait 1"));
+        Run("key F");
+        Place("Slug", 0.8f, 0.5f);
+        Assert.Contains("sound die", Run("wait 1"));
         Assert.NotNull(Find("DieMenu"));
     }
 
