@@ -126,7 +126,7 @@ public class PlayerController : MonoBehaviour {
 		if (mana >= decreaseManaPerRangeAttack) {
 			// Bullet flies along its own right axis, so this spawn rotation alone sets its
 			// direction.
-			GameObject bullet2 = (GameObject)Instantiate (bullet, gun.position, gun.rotation * ((AnimatorController.Instance.flipLeft) ? Quaternion.AngleAxis(180, Vector3.right) : Quaternion.AngleAxis(0, Vector3.right)));
+			Instantiate (bullet, gun.position, gun.rotation * ((AnimatorController.Instance.flipLeft) ? Quaternion.AngleAxis(180, Vector3.right) : Quaternion.AngleAxis(0, Vector3.right)));
 
 			anim.SetTriggerRangeAttack ();
 			mana -= decreaseManaPerRangeAttack;
