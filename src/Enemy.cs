@@ -91,7 +91,7 @@ public class Enemy : MonoBehaviour {
 		// 1-in-10 chance.
 		chanceOfDrop = Random.Range (0, 10);
 		DropItem ();
-		scoreManager.killCounterText.text = scoreManager.killCounter + "/" + scoreManager.amountInLevel.ToString() +"";
+		scoreManager.killCounterText.text = scoreManager.killCounter + "/" + scoreManager.amountInLevel.ToString();
 		// The kill counter is shared with FlyEnemy, so the last kill of either type clears the
 		// stage.
 		if(scoreManager.killCounter == scoreManager.amountInLevel)

@@ -25,7 +25,7 @@ public class MenuManager : MonoBehaviour, IShowPromo
     void Start()
     {
 
-        chooseLevelPanel.SetActive(false); ;
+        chooseLevelPanel.SetActive(false);
         chooseWorldPanel.SetActive(false);
         chooseLevelPanel2.SetActive(false);
         backBtn.SetActive(false);
